@@ -1,0 +1,9 @@
+namespace ObsaDex.ScreenRecorder
+{
+    enum StopReason
+    {
+        CaptureStopped = 2,
+        CaptureRestarted = 1,
+        CaptureAborted = 0
+    }
+}
