@@ -80,7 +80,7 @@ namespace VoiceRecorder
 		{
 			var v = (Image)sender;
 			FileData file = v.BindingContext as FileData;
-			GetDeviceInfo.PlayAudioFile(file.FilePath);
+			filePlayCtl.Play(file.FilePath);
 		}
 
 		private void TapGestureDelete_Tapped(object sender, EventArgs e)
