@@ -128,6 +128,10 @@ namespace VoiceRecorder
         /// </summary>
         async Task RotateElement()
         {
+            // One loop at a time: a second loop started while recImg still turns (back on this
+            // page, or a new recording within a turn) would abort the first one's turn at every step.
+            if (recImg.AnimationIsRunning("RotateTo"))
+                return;
             while (!isCancel)
             {
                 if (GetDeviceInfo.isServiceRunning())
