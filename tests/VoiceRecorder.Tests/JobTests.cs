@@ -1,10 +1,10 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Threading.Tasks;
 using System.Threading;
-using VoiceRecorder.Helper;
+using System.Threading.Tasks;
 using VoiceRecorder.Controls;
+using VoiceRecorder.Helper;
 using Xamarin.Forms;
 using Xunit;
 
