@@ -103,6 +103,7 @@ namespace VoiceRecorder
 			}
 			catch (Exception)
 			{
+				this.overlay.IsVisible = false;
 				this.overlayMessage.ShowMessage("Unable to delete file.", false, true);
 			}
 		}

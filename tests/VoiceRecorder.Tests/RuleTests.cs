@@ -46,6 +46,7 @@ namespace VoiceRecorder.Tests
             Tap("deleteicon.png");
             Tap("button Delete");
             Assert.Contains("Error" + Environment.NewLine + "Unable to delete file.", Phone.Screen);
+            Assert.DoesNotContain("(busy)", Phone.Screen);
             Assert.True(Directory.Exists(file));
         }
 
