@@ -118,7 +118,7 @@ namespace VoiceRecorder.Helper {
             {
                 return Xamarin.Forms.Application.Current.Properties[InCommingCallKey].ToString();
             }
-            return ".3gp";
+            return "True";
         }
 
         /// <summary>
@@ -329,16 +329,18 @@ namespace VoiceRecorder.Helper {
 
         }
 
-        public static void PlayAudioFile(string fileName) {
+        public static bool PlayAudioFile(string fileName) {
             try
             {
                 IDeviceHelper objHelper = DependencyService.Get<IDeviceHelper>();
                 objHelper.PlayAudioFile(fileName);
+                return true;
             }
             catch (Exception ex)
             {
 
             }
+            return false;
         }
 
         public static void StopAudioFile()

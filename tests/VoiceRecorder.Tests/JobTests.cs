@@ -172,7 +172,7 @@ namespace VoiceRecorder.Tests
             CommonFun.SaveKey("key", "value");
             Assert.Equal("value", CommonFun.GetValue("key"));
             Assert.Equal("", CommonFun.GetValue("none"));
-            Assert.Equal(".3gp", CommonFun.GetInComingCallSetting());
+            Assert.Equal("True", CommonFun.GetInComingCallSetting());
             CommonFun.SaveInComingCallSetting("False");
             Assert.Equal("False", CommonFun.GetInComingCallSetting());
             Assert.Equal("False", GetDeviceInfo.GetDataFromLocalCache(CommonFun.InCommingCallKey));

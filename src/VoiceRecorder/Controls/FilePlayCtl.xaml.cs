@@ -25,8 +25,8 @@ namespace VoiceRecorder.Controls
         {
             // Visibility is set after playback starts, so a failed start leaves the overlay
             // hidden.
-            GetDeviceInfo.PlayAudioFile(fileName);
-            this.IsVisible = true;
+            if (GetDeviceInfo.PlayAudioFile(fileName))
+                this.IsVisible = true;
         }
 
     }
