@@ -20,8 +20,8 @@ namespace VoiceRecorder {
             lst.Add(new OutPutFileFormat() { DisplayName = "MP3 (*.mp3)", FileExt = ".mp3" });
             // The picker shows DisplayName, while FileExt is the value that gets stored. Entries
             // are listed in the order they were added.
-            pickerVechileType.ItemsSource = lst;
-            pickerVechileType.ItemDisplayBinding = new Binding("DisplayName");
+            pickerFileFormat.ItemsSource = lst;
+            pickerFileFormat.ItemDisplayBinding = new Binding("DisplayName");
         }
 
         protected override void OnAppearing()
@@ -34,7 +34,7 @@ namespace VoiceRecorder {
                 // (*.3GP)" entry, and a value saved as ".mp4" selects the Mpeg4 entry.
                 if (item.FileExt.ToLower() == ext.ToLower())
                 {
-                    pickerVechileType.SelectedItem = item;
+                    pickerFileFormat.SelectedItem = item;
                     // Stops at the first match. If the stored extension matches no entry, the
                     // picker keeps whatever selection it already had.
                     return;
@@ -44,7 +44,7 @@ namespace VoiceRecorder {
 
         private void btnSave_Clicked(object sender, EventArgs e)
         {
-            OutPutFileFormat format = pickerVechileType.SelectedItem as OutPutFileFormat;
+            OutPutFileFormat format = pickerFileFormat.SelectedItem as OutPutFileFormat;
             VoiceRecorder.Helper.CommonFun.SaveFileExt(format.FileExt);
             VoiceRecorder.Helper.GetDeviceInfo.SaveDataInLocalCache(VoiceRecorder.Helper.CommonFun.FileNameKey, format.FileExt);
             overlayMessage.ShowMessage("Setting saved.", false, false);
