@@ -36,7 +36,7 @@ namespace VoiceRecorder
             // filled.
             listview.ItemsSource = lst;
         }
-        private void listviewExpenes_ItemTapped(object sender, ItemTappedEventArgs e)
+        private void listview_ItemTapped(object sender, ItemTappedEventArgs e)
         {
             AppData data = e.Item as AppData;
             string url = "";
