@@ -12,7 +12,7 @@ namespace VoiceRecorder.Controls
         /// Stays 0 until a ShowMessage overload sets it, so OK only hides the panel.
         /// </summary>
         int Action;
-        bool ISModel = false;
+        bool IsModal = false;
         #endregion Private Field
 
         #region Ctor
@@ -35,9 +35,9 @@ namespace VoiceRecorder.Controls
             // Action 1 means OK also closes the current screen; 0 only hides the panel.
             if (Action == 1)
             {
-                // ISModel picks PopModalAsync for a page pushed modally and PopAsync for one
+                // IsModal picks PopModalAsync for a page pushed modally and PopAsync for one
                 // pushed on the navigation stack.
-                if (ISModel)
+                if (IsModal)
                     await Navigation.PopModalAsync();
                 else
                     await Navigation.PopAsync();
@@ -60,9 +60,9 @@ namespace VoiceRecorder.Controls
         /// </summary>
         public void ShowMessage(string Message, bool isCustomAction, bool isError)
         {
-            // Resets ISModel so a modal flag left by an earlier four-argument call does not make
+            // Resets IsModal so a modal flag left by an earlier four-argument call does not make
             // this call pop a modal page.
-            ISModel = false;
+            IsModal = false;
             lblMessage.Text = Message;
             this.IsVisible = true;
             if (isError)
@@ -85,9 +85,9 @@ namespace VoiceRecorder.Controls
         /// </summary>
         public void ShowMessage(string Message, bool isCustomAction, string Header)
         {
-            // Same reset as the first overload; only the four-argument overload can set ISModel to
+            // Same reset as the first overload; only the four-argument overload can set IsModal to
             // true.
-            ISModel = false;
+            IsModal = false;
             lblMessage.Text = Message;
             this.IsVisible = true;
             // The caller's heading replaces the "Error"/"Success" text and the "  Error" default
@@ -107,9 +107,9 @@ namespace VoiceRecorder.Controls
         /// Called to show message.
         /// Action for OK button click event.
         /// </summary>
-        public void ShowMessage(string Message, bool isCustomAction, bool isError, bool isModel)
+        public void ShowMessage(string Message, bool isCustomAction, bool isError, bool isModal)
         {
-            ISModel = isModel;
+            IsModal = isModal;
             lblMessage.Text = Message;
             this.IsVisible = true;
             if (isError)
