@@ -110,9 +110,7 @@ namespace VoiceRecorder
             // Overlay covers the page while FileLog is built and pushed, and is hidden again once
             // the push completes.
             overlay.IsVisible = true;
-            FileLog testObj1 = new FileLog();
-           
-            await Navigation.PushAsync(testObj1);
+            await Navigation.PushAsync(new FileLog());
             overlay.IsVisible = false;
         }
 
