@@ -71,9 +71,7 @@ namespace ObsaDex.AudioSelection
         /// </summary>
         public void UpdateVolume(int newVolume)
         {
-            VolumeUpdatedDelegate raise_VolumeUpdated_arg = new VolumeUpdatedDelegate(raise_VolumeUpdated);
-
-            raise_VolumeUpdated_arg(newVolume);
+            raise_VolumeUpdated(newVolume);
         }
 
         protected virtual void raise_VolumeUpdated(int newVolume)

@@ -107,8 +107,7 @@ namespace ObsaDex.ScreenRecorder
         [return: MarshalAs(UnmanagedType.U1)]
         public bool HandleCamErrorProc(RecorderError error)
         {
-            RecorderErrorEventArgs raise_ErrorOccured_arg1 = new RecorderErrorEventArgs(error);
-            raise_ErrorOccured(this, raise_ErrorOccured_arg1);
+            raise_ErrorOccured(this, new RecorderErrorEventArgs(error));
 
             return true;
         }
@@ -141,23 +140,20 @@ namespace ObsaDex.ScreenRecorder
             {
                 case StopReason.CaptureStopped:
                     {
-                        EventArgs raise_StoppedRecording_arg2 = new EventArgs();
-                        raise_StoppedRecording(this, raise_StoppedRecording_arg2);
+                        raise_StoppedRecording(this, new EventArgs());
 
                         break;
                     }
                 case StopReason.CaptureRestarted:
                     {
-                        EventArgs raise_RestartedRecording_arg1 = new EventArgs();
-                        raise_RestartedRecording(this, raise_RestartedRecording_arg1);
+                        raise_RestartedRecording(this, new EventArgs());
 
                         break;
                     }
                 // CaptureAborted, and any unknown reason, ends up here as a cancel.
                 default:
                     {
-                        EventArgs raise_CanceledRecording_arg0 = new EventArgs();
-                        raise_CanceledRecording(this, raise_CanceledRecording_arg0);
+                        raise_CanceledRecording(this, new EventArgs());
 
                         break;
                     }
@@ -254,8 +250,7 @@ namespace ObsaDex.ScreenRecorder
             // limit it reports 1 minute.
             TimeSpan elapsedTime = TimeSpan.FromSeconds(_maxRecordDuration.TotalSeconds * (RecordingProgress));
 
-            RecorderProgressEventArgs raise_ProgressChanged_arg2 = new RecorderProgressEventArgs(elapsedTime, _maxRecordDuration, RecordingProgress);
-            raise_ProgressChanged(this, raise_ProgressChanged_arg2);
+            raise_ProgressChanged(this, new RecorderProgressEventArgs(elapsedTime, _maxRecordDuration, RecordingProgress));
         }
         public virtual bool AudioDeviceFound
         {
@@ -267,7 +262,7 @@ namespace ObsaDex.ScreenRecorder
             get;
             set;
         }
-        private ObsaDex.ScreenRecorder.StopReason ReasonStopped
+        private StopReason ReasonStopped
         {
             get;
             set;
