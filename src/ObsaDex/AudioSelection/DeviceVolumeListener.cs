@@ -89,7 +89,6 @@ namespace ObsaDex.AudioSelection
 
             bool openSuccess = true;
 
-            counter = 0;
             do
             {
                 // 327680 is CALLBACK_EVENT, so buffer completion signals waveInEvent.
@@ -124,7 +123,7 @@ namespace ObsaDex.AudioSelection
         private ushort ToBytes(ushort bits)
         {
             // Values that are not whole bytes are rounded down, e.g. 12 bits gives 1.
-            return (ushort)((uint)bits >> 3);
+            return (ushort)(bits >> 3);
         }
 
         [return: MarshalAs(UnmanagedType.U1)]
